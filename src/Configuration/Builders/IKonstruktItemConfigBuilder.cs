@@ -1,0 +1,10 @@
+namespace Konstrukt.Configuration.Builders
+{
+    public interface IKonstruktItemConfigBuilder
+    {
+        /// <summary>
+        /// Turns the item settings into its config object.
+        /// </summary>
+        KonstruktItemConfig Build();
+    }
+}

@@ -1,0 +1,24 @@
+using System;
+using System.Linq.Expressions;
+using Konstrukt.Collections;
+using Konstrukt.Configuration.Filters;
+using Umbraco.Cms.Core.Models;
+using Umbraco.Cms.Core.Serialization;
+using Umbraco.Extensions;
+
+namespace Konstrukt.Configuration.Filters.Handlers
+{
+    /// <summary>
+    /// Date range filter; the logic is in the range base class.
+    /// </summary>
+    internal class KonstruktDateRangePropertyFilterHandler : KonstruktRangePropertyFilterHandlerBase
+    {
+        public KonstruktDateRangePropertyFilterHandler(KonstruktPropertyFilterConfig config, IServiceProvider services) : base(config, services) { }
+
+        public override string GetView()
+        {
+            return string.Format(ViewTemplate, "daterange");
+        }
+
+    }
+}

@@ -1,0 +1,34 @@
+using System;
+
+namespace Konstrukt.Configuration
+{
+    /// <summary>
+    /// Represents extensions on the <see cref="KonstruktConfig"/>
+    /// </summary>
+    internal static class KonstruktConfigExtensions
+    {
+        /// <summary>
+        /// Resolves a collection source config by its type and alias. Only sections and context
+        /// apps are looked up here. A dashboard source type falls to the default branch and throws,
+        /// even though dashboards implement IKonstruktCollectionSourceConfig.
+        /// </summary>
+        public static IKonstruktCollectionSourceConfig GetContainerConfig(
+            this KonstruktConfig config,
+            Models.KonstruktCollectionSourceType collectionSourceType,
+            string collectionSourceAlias)
+        {
+            switch (collectionSourceType)
+            {
+                case Models.KonstruktCollectionSourceType.Section:
+                    // The indexer is used rather than a try-get. How an unknown alias is handled
+                    // depends on KonstruktDictionary's indexer.
+                    return config.Sections[collectionSourceAlias];
+                case Models.KonstruktCollectionSourceType.ContextApp:
+                    return config.ContextApps[collectionSourceAlias];
+                default:
+                    // Reached by any source type not listed above, including Dashboard.
+                    throw new ApplicationException($"Unknown container type `{collectionSourceType}`");
+            }
+        }
+    }
+}

@@ -36,6 +36,11 @@ public class OperationResult<T> : OperationResult
         return new OperationResult<T>(OperationResultType.FailedCancelledByEvent, eventMessages, model);
     }
 
+    public static new OperationResult<T> Fail(EventMessages eventMessages, Exception exception)
+    {
+        return Fail(eventMessages, exception, default!);
+    }
+
     public static OperationResult<T> Fail(EventMessages eventMessages, Exception exception, T model)
     {
         // Same error message rule as the untyped Fail: the exception text is the first error a

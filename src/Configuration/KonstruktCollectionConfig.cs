@@ -1,5 +1,4 @@
 using Konstrukt.Collections;
-using Konstrukt.Configuration.Builders.CollectionSources;
 using Konstrukt.Configuration.Builders.DataViews;
 using Konstrukt.Configuration.Cards;
 using Konstrukt.Configuration.Collections;

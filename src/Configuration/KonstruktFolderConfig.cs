@@ -1,4 +1,3 @@
-using Konstrukt.Configuration.Builders.ParentItems;
 using System.ComponentModel.DataAnnotations;
 
 namespace Konstrukt.Configuration

@@ -1,5 +1,4 @@
 using Konstrukt.Collections;
-using Konstrukt.Configuration.Builders.ParentItems;
 
 namespace Konstrukt.Configuration
 {

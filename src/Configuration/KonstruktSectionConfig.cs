@@ -1,6 +1,5 @@
 using Konstrukt.Collections;
 using Konstrukt.Configuration.Builders;
-using Konstrukt.Configuration.Builders.CollectionSources;
 using Konstrukt.Models;
 using System.ComponentModel.DataAnnotations;
 

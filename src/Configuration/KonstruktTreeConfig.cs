@@ -1,7 +1,5 @@
 using Konstrukt.Collections;
 using Konstrukt.Configuration.Builders;
-using Konstrukt.Configuration.Builders.ParentItems;
-using Konstrukt.Configuration.Builders.Trees;
 using System.ComponentModel.DataAnnotations;
 
 namespace Konstrukt.Configuration

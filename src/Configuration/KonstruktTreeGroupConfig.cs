@@ -1,6 +1,5 @@
 using Konstrukt.Collections;
 using Konstrukt.Configuration.Builders;
-using Konstrukt.Configuration.Builders.ParentItems;
 using System.ComponentModel.DataAnnotations;
 
 namespace Konstrukt.Configuration

@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel.DataAnnotations;
 using Konstrukt.Collections;
-using Konstrukt.Configuration.Builders.Collections;
 using Konstrukt.Configuration.Builders.VirtualSubTrees;
 using Konstrukt.Configuration.Collections;
 using Konstrukt.Models;

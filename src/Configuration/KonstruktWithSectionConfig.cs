@@ -1,6 +1,5 @@
 using System.ComponentModel.DataAnnotations;
 using Konstrukt.Collections;
-using Konstrukt.Configuration.Builders.Collections;
 using Konstrukt.Configuration.Collections;
 using Konstrukt.Models;
 

@@ -1,5 +1,4 @@
 using Konstrukt.Collections;
-using Konstrukt.Configuration.Builders.Collections;
 using Konstrukt.Configuration.Collections;
 using Konstrukt.Configuration.ContextApps;
 

@@ -10,7 +10,7 @@ namespace Konstrukt.Helpers
         /// Joins the bodies directly, so both lambdas must already use typeParam as their parameter
         /// instance.
         /// </summary>
-        public static LambdaExpression CombineOrElse(ParameterExpression typeParam, LambdaExpression expression1, LambdaExpression expression2)
+        public static LambdaExpression CombineOrElse(this ParameterExpression typeParam, LambdaExpression expression1, LambdaExpression expression2)
         {
             return Expression.Lambda(
                 Expression.OrElse(expression1.Body, expression2.Body),
@@ -20,7 +20,7 @@ namespace Konstrukt.Helpers
         /// <summary>
         /// Same rule as CombineOrElse: the two bodies must share typeParam.
         /// </summary>
-        public static LambdaExpression CombineAndAlso(ParameterExpression typeParam, LambdaExpression expression1, LambdaExpression expression2)
+        public static LambdaExpression CombineAndAlso(this ParameterExpression typeParam, LambdaExpression expression1, LambdaExpression expression2)
         {
             return Expression.Lambda(
                 Expression.AndAlso(expression1.Body, expression2.Body),

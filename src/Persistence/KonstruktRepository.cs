@@ -9,6 +9,7 @@ using Konstrukt.Models;
 using Microsoft.Extensions.DependencyInjection;
 using Umbraco.Cms.Core.Events;
 using Umbraco.Cms.Core.Models;
+using Umbraco.Cms.Core.Notifications;
 using Umbraco.Extensions;
 
 namespace Konstrukt.Persistence;

@@ -24,6 +24,16 @@ public class KonstruktVirtualSubTreeConfigBuilder : KonstruktVirtualSubTreeConta
 		return builder;
 	}
 
+	/// <summary>
+	/// For a sub-tree added under an extended tree, whose section and tree aliases are set from
+	/// that tree when it builds.
+	/// </summary>
+	public static KonstruktVirtualSubTreeConfigBuilder Create(
+		KonstruktConfigBuilderContext context,
+		Predicate<KonstruktVirtualSubTreeFilterContext> visibilityExp,
+		Action<KonstruktVirtualSubTreeConfigBuilder>? configure = null)
+		=> Create( context, null!, null!, visibilityExp, configure );
+
 	protected override KonstruktVirtualSubTreeConfigBuilder Builder => this;
 
 	private KonstruktVirtualSubTreeConfigBuilder(
@@ -73,8 +83,8 @@ public class KonstruktVirtualSubTreeConfigBuilder : KonstruktVirtualSubTreeConta
 		// picked from it.
 		base.Build();
 
-		// Only top-level collections are copied into Collections, keyed by alias; those inside
-		// folders are not. Running Build twice would add the same alias again.
+		// Items holds the collections at every depth, those inside folders included, so all are
+		// copied into Collections, keyed by alias. Running Build twice would add the same alias again.
 		this._config.Items.Values.OfType<KonstruktCollectionConfig>().ForEach( itm => { this._config.Collections.Add(itm.Alias, itm); });
 
 		return this._config;

@@ -1,5 +1,4 @@
 using Konstrukt.Configuration.Actions;
-using Konstrukt.Configuration.Data;
 using Konstrukt.Models;
 using System;
 using System.Linq.Expressions;

@@ -43,6 +43,8 @@ namespace Konstrukt.Extensions
             builder.Services.AddTransient<KonstruktPropertyFilterHandlerFactory>();
 
             builder.AddNotificationHandler<UmbracoApplicationStartingNotification, StartKonstrukt>();
+            builder.AddNotificationHandler<UmbracoApplicationStartingNotification, EnsureKonstruktId>();
+            builder.Services.AddUnique<IConfigManipulator, JsonConfigManipulator>();
 
             builder.Services.AddUnique<IKonstruktNodeUdiResolver, DefaultKonstruktNodeUdiResolver>();
 

@@ -30,9 +30,10 @@ namespace Konstrukt.Configuration
         public override string Path => "-1"; //Virtual sub-trees are always directly under their tree
 
         /// <summary>
-        /// The alias is "kvst-" plus a new GUID, so each instance gets a fresh alias.
+        /// The alias is "kvst" plus a new GUID in lowercase hex, so each instance gets a fresh alias
+        /// that passes the alias pattern.
         /// </summary>
-        internal KonstruktVirtualSubTreeConfig(string sectionAlias, string treeAlias, Predicate<KonstruktVirtualSubTreeFilterContext> visibility) : base($"kvst-{Guid.NewGuid()}")  
+        internal KonstruktVirtualSubTreeConfig(string sectionAlias, string treeAlias, Predicate<KonstruktVirtualSubTreeFilterContext> visibility) : base($"kvst{Guid.NewGuid():N}")  
         {
             SectionAlias = sectionAlias;
             TreeAlias = treeAlias;

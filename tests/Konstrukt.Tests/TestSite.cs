@@ -49,7 +49,7 @@ public class TestConfigurator : IKonstruktConfigurator
             case "crm":
                 builder.AddSection("Crm", section => section
                     .AddTree("People", "icon-users", tree => tree
-                        .AddCollection<SectionsAndTreesTests.Person>(x => x.Id, "Person", "People", "The people")));
+                        .AddCollection<Person>(x => x.Id, "Person", "People", "The people")));
                 break;
             case "extends its own section":
                 builder.AddSection("Crm");

@@ -81,6 +81,27 @@ namespace Konstrukt.Configuration.Builders
         }
 
         // <summary>
+        // Adds a group, which adds no segment to the path of the items in it.
+        // </summary>
+        public KonstruktTreeGroupConfigBuilder AddGroup(string name)
+        {
+            var builder = KonstruktTreeGroupConfigBuilder.Create(_context, name);
+            this.AddGroup(builder);
+            return builder;
+        }
+
+        public KonstruktWithSectionTreeConfigBuilder AddGroup(string name, Action<KonstruktTreeGroupConfigBuilder> groupConfig) =>
+            AddGroup(KonstruktTreeGroupConfigBuilder.Create(_context, name, groupConfig));
+
+        public KonstruktWithSectionTreeConfigBuilder AddGroup(KonstruktTreeGroupConfigBuilder groupConfig)
+        {
+            // Groups share the alias-keyed store and ordinal sequence of the tree's collections
+            // and folders.
+            _childrenBuilders.Add(groupConfig.Alias, groupConfig.SetParent(_config).SetOrdinal(_childrenBuilders.Count + 1));
+            return this;
+        }
+
+        // <summary>
         // Builds this instance.
         // </summary>
         public override KonstruktTreeConfig Build()

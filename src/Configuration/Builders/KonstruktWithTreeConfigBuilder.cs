@@ -301,15 +301,16 @@ namespace Konstrukt.Configuration.Builders
                 // The switch is evaluated on every call, not at build time, so an unsupported tree
                 // alias only throws when visibility is first checked. The source type must match
                 // the tree, and a null original predicate counts as visible; for example, on
-                // "media" an IContent source is hidden.
+                // "media" an IContent source is hidden. The aliases are matched as Create lowercases
+                // them.
                 builtContextApp.VisibilityExpression = (ctx) => _config.Alias switch
                 {
                     "content" => ctx.Source is IContent && (oldVisibilityExp?.Invoke(ctx) ?? true),
                     "media" => ctx.Source is IMedia && (oldVisibilityExp?.Invoke(ctx) ?? true),
                     "member" => ctx.Source is IMember && (oldVisibilityExp?.Invoke(ctx) ?? true),
-                    "documentTypes" => ctx.Source is IContentType && (oldVisibilityExp?.Invoke(ctx) ?? true),
-                    "mediaTypes" => ctx.Source is IMediaType && (oldVisibilityExp?.Invoke(ctx) ?? true),
-                    "memberTypes" => ctx.Source is IMemberType && (oldVisibilityExp?.Invoke(ctx) ?? true),
+                    "documenttypes" => ctx.Source is IContentType && (oldVisibilityExp?.Invoke(ctx) ?? true),
+                    "mediatypes" => ctx.Source is IMediaType && (oldVisibilityExp?.Invoke(ctx) ?? true),
+                    "membertypes" => ctx.Source is IMemberType && (oldVisibilityExp?.Invoke(ctx) ?? true),
                     _ => throw new ApplicationException($"Unsupported context app tree `{_config.Alias}`")
                 };
 

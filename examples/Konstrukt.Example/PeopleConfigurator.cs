@@ -1,8 +1,10 @@
 using Konstrukt.Configuration;
 using Konstrukt.Configuration.Builders;
+using NPoco;
 
 namespace Konstrukt.Example;
 
+[TableName("People"), PrimaryKey("Id")]
 public class Person
 {
     public int Id { get; set; }

@@ -1,12 +1,25 @@
 // The host's part: read the site's configuration, start the site in the Umbraco stand-in host and
 // show what the started Konstrukt holds.
+using System.Data.Common;
 using Konstrukt.Configuration;
+using Microsoft.Data.Sqlite;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using UmbracoHost;
 
 var contentRoot = AppContext.BaseDirectory;
+Directory.SetCurrentDirectory(contentRoot);
 var configuration = new ConfigurationBuilder().SetBasePath(contentRoot).AddJsonFile("appsettings.json").Build();
+
+// The site's own data: the provider its connection string names, and the table of its collection.
+DbProviderFactories.RegisterFactory("Microsoft.Data.Sqlite", SqliteFactory.Instance);
+using (var connection = new SqliteConnection(configuration.GetConnectionString("umbracoDbDSN")))
+{
+    connection.Open();
+    using var command = connection.CreateCommand();
+    command.CommandText = "CREATE TABLE IF NOT EXISTS People (Id INTEGER PRIMARY KEY AUTOINCREMENT, Name TEXT)";
+    command.ExecuteNonQuery();
+}
 
 var services = UmbracoHostRunner.Start(configuration, contentRoot, typeof(Program).Assembly);
 

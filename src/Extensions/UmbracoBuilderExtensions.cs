@@ -4,7 +4,9 @@ using Konstrukt.Configuration.Filters;
 using Konstrukt.Configuration.Validation;
 using Konstrukt.Events.Handlers;
 using Konstrukt.Helpers;
+using Konstrukt.Persistence;
 using Konstrukt.Resolvers;
+using Konstrukt.Services;
 using Microsoft.Extensions.DependencyInjection;
 using Umbraco.Cms.Core.DependencyInjection;
 using Umbraco.Cms.Core.Notifications;
@@ -41,6 +43,8 @@ namespace Konstrukt.Extensions
             builder.Services.AddSingleton<IKonstruktTreeHelper, VendrSettingsTreeHelper>();
 
             builder.Services.AddTransient<KonstruktPropertyFilterHandlerFactory>();
+            builder.Services.AddUnique<KonstruktGenericRepositoryFactory, KonstruktRepositoryFactory>();
+            builder.Services.AddSingleton<KonstruktEntityService>();
 
             builder.AddNotificationHandler<UmbracoApplicationStartingNotification, StartKonstrukt>();
             builder.AddNotificationHandler<UmbracoApplicationStartingNotification, EnsureKonstruktId>();

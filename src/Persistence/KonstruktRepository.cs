@@ -403,19 +403,19 @@ public abstract class KonstruktRepository<TEntity, TId> : IKonstruktRepository, 
     {
         // Unlike Get, this always goes through the converter, even when the id already has the
         // right type.
-        return Delete((TId)TypeDescriptor.GetConverter(typeof(TId)).ConvertFrom(id)!, raiseEvents);
+        return Delete(id.GetType() == typeof(TId) ? (TId)id : (TId)TypeDescriptor.GetConverter(typeof(TId)).ConvertFrom(id)!, raiseEvents);
     }
     OperationResult<IEnumerable<object>> IKonstruktRepository.GetAll(LambdaExpression whereClause, LambdaExpression orderBy, SortDirection orderByDirection, bool raiseEvents)
     {
         OperationResult<IEnumerable<TEntity>> results = GetAll((Expression<Func<TEntity, bool>>?)whereClause, (Expression<Func<TEntity, object>>?)orderBy, orderByDirection, raiseEvents);
         // Casts each entity to object so callers can work without knowing TEntity; a failed GetAll
         // leaves Model null here.
-        return new OperationResult<IEnumerable<object>>(results.Result, results.EventMessages, results.Model!.Select(x => (object)x).ToList());
+        return new OperationResult<IEnumerable<object>>(results.Result, results.EventMessages, results.Model?.Select(x => (object)x).ToList()!);
     }
     OperationResult<PagedResult<object>> IKonstruktRepository.GetPaged(int pageNumber, int pageSize, LambdaExpression whereClause, LambdaExpression orderBy, SortDirection orderDirection, bool raiseEvents)
     {
         OperationResult<PagedResult<TEntity>> results = GetPaged(pageNumber, pageSize, (Expression<Func<TEntity, bool>>?)whereClause, (Expression<Func<TEntity, object>>?)orderBy, orderDirection, raiseEvents);
-        return new OperationResult<PagedResult<object>>(results.Result, results.EventMessages, new PagedResult<object>(results.Model.TotalItems, results.Model.PageNumber, results.Model.PageSize) { Items = results.Model.Items.Select(x => (object)x).ToList() });
+        return new OperationResult<PagedResult<object>>(results.Result, results.EventMessages, results.Model == null ? null! : new PagedResult<object>(results.Model.TotalItems, results.Model.PageNumber, results.Model.PageSize) { Items = results.Model.Items.Select(x => (object)x).ToList() });
     }
     OperationResult<long> IKonstruktRepository.GetCount(LambdaExpression whereClause, bool raiseEvents)
     {
@@ -428,15 +428,15 @@ public abstract class KonstruktRepository<TEntity, TId> : IKonstruktRepository, 
     }
 
     /// <summary>
-    /// Chooses the soft-delete marker by property type: true for bool, Unix seconds for int or
-    /// long, and any other type throws.
+    /// Chooses the soft-delete marker by property type: true for bool, whole Unix seconds of the
+    /// property's own type for int or long, and any other type throws.
     /// </summary>
     private object GetDeletedValue(KonstruktPropertyConfig deletedProp)
     {
         if (deletedProp.Type == typeof(bool)) return true;
         // TotalSeconds is a double, so the value carries a fractional part and is not an int or
         // long.
-        if (deletedProp.Type == typeof(int) || deletedProp.Type == typeof(long)) return DateTime.UtcNow.Subtract(new DateTime(1970, 1, 1)).TotalSeconds;
+        if (deletedProp.Type == typeof(int) || deletedProp.Type == typeof(long)) return Convert.ChangeType((long)DateTime.UtcNow.Subtract(new DateTime(1970, 1, 1)).TotalSeconds, deletedProp.Type);
         throw new ApplicationException("Unsupported deleted property type: " + deletedProp.Type);
     }
 

@@ -1,7 +1,10 @@
 using Konstrukt.Configuration;
 using Konstrukt.Configuration.Builders;
+using Konstrukt.Configuration.Filters;
 using Konstrukt.Events;
+using Microsoft.Data.Sqlite;
 using Microsoft.Extensions.Configuration;
+using System.Data.Common;
 using Microsoft.Extensions.DependencyInjection;
 using Umbraco.Cms.Core.Composing;
 using Umbraco.Cms.Core.DependencyInjection;
@@ -17,6 +20,8 @@ namespace Konstrukt.Tests;
 /// </summary>
 public static class TestSite
 {
+    static TestSite() => DbProviderFactories.RegisterFactory("Microsoft.Data.Sqlite", SqliteFactory.Instance);
+
     public static IServiceProvider Start(string scenario, string? contentRoot = null, IDictionary<string, string?>? settings = null)
     {
         contentRoot ??= Directory.CreateTempSubdirectory("konstrukt-tests").FullName;
@@ -51,6 +56,30 @@ public class TestConfigurator : IKonstruktConfigurator
                     .AddTree("People", "icon-users", tree => tree
                         .AddCollection<Person>(x => x.Id, "Person", "People", "The people")));
                 break;
+            case "entities":
+                builder.AddSection("Crm", section => section.AddTree("People", "icon-users", tree => tree
+                    .AddCollection<Person>(x => x.Id, "Person", "People", "The people", people => people
+                        .SetConnectionString("crm")
+                        .SetNameProperty(x => x.Name)
+                        .SetDateCreatedProperty(x => x.Created)
+                        .SetDateModifiedProperty(x => x.Modified)
+                        .AddEncryptedProperty(x => x.Email!)
+                        .SetDeletedProperty(x => x.Deleted)
+                        .SetFilter(x => x.Team != "retired")
+                        .AddFilterableProperty(x => x.Name, filter => { })
+                        .AddFilterableProperty(x => x.Age, filter => { })
+                        .AddFilterableProperty(x => x.Created, filter => { })
+                        .AddFilterableProperty(x => x.Active, filter => { })
+                        .AddFilterableProperty(x => x.Team, filter => filter.AddOption("red", "Red").AddOption("blue", "Blue").SetMode(KonstruktFilterMode.MultipleChoice))
+                        .AddFilterableProperty(x => x.Status, filter => { })
+                        .AddDataView("Adults", x => x.Age >= 18)
+                        .AddCard("Adults", x => x.Age >= 18, card => card.SetFormat(count => $"{count} adults"))
+                        .AddCard<SevenCard>()
+                        .AddAction<ExportAction>(action => { })
+                        .AddChildCollection<Note>(x => x.Id, x => x.PersonId, "Note", "Notes", "Notes on a person", notes => notes
+                            .SetDeletedProperty(x => x.Removed)))
+                    .AddCollection<Memo>(x => x.Id, "Memo", "Memos", "Memos", memos => memos.SetRepositoryType<MemoRepository>())));
+                break;
             case "extends its own section":
                 builder.AddSection("Crm");
                 builder.WithSection("Crm");
@@ -80,6 +109,20 @@ public class TestComposer : IComposer
     public void Compose(IUmbracoBuilder builder)
     {
         builder.Services.AddSingleton<StartingNotifications>();
+        builder.Services.AddSingleton<MemoStore>();
+        builder.AddNotificationHandler<KonstruktEntitySavingNotification, CancelBlockedSaving>();
         builder.AddNotificationHandler<KonstruktStartingNotification, RecordStartingNotification>();
+    }
+}
+
+/// <summary>
+/// A site's listener that refuses to save a person named Blocked.
+/// </summary>
+public class CancelBlockedSaving : INotificationHandler<KonstruktEntitySavingNotification>
+{
+    public void Handle(KonstruktEntitySavingNotification notification)
+    {
+        if (notification.Entity.After is Person { Name: "Blocked" })
+            notification.Cancel = true;
     }
 }

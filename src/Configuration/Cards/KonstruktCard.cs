@@ -4,7 +4,7 @@ using Konstrukt.Models;
 namespace Konstrukt.Configuration.Cards
 {
     /// <summary>
-    /// Dashboard card base; by default Icon is "iconicon-info" and Color is "blue".
+    /// Dashboard card base; by default Icon is "icon-info" and Color is "blue".
     /// </summary>
     public abstract class KonstruktCard
     {
@@ -15,7 +15,7 @@ namespace Konstrukt.Configuration.Cards
         public virtual string Suffix { get; protected set; }
         public KonstruktCard() 
         {
-            Icon = "iconicon-info";
+            Icon = "icon-info";
             Color = "blue";
         }
         public KonstruktCard(string alias, string name) : this() 

@@ -4,11 +4,14 @@ using Konstrukt.Configuration.Filters;
 using Konstrukt.Configuration.Validation;
 using Konstrukt.Events.Handlers;
 using Konstrukt.Helpers;
+using Konstrukt.Licensing;
 using Konstrukt.Persistence;
 using Konstrukt.Resolvers;
 using Konstrukt.Services;
 using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Options;
 using Umbraco.Cms.Core.DependencyInjection;
+using Umbraco.Cms.Core.Hosting;
 using Umbraco.Cms.Core.Notifications;
 using Umbraco.Extensions;
 
@@ -41,6 +44,8 @@ namespace Konstrukt.Extensions
             builder.Services.AddSingleton<IKonstruktTreeHelper, UmbracoMediaTreeHelper>();
             builder.Services.AddSingleton<IKonstruktTreeHelper, VendrStoresTreeHelper>();
             builder.Services.AddSingleton<IKonstruktTreeHelper, VendrSettingsTreeHelper>();
+            builder.Services.AddSingleton<IKonstruktTreeHelper, UmbracoMemberTreeHelper>();
+            builder.Services.AddSingleton<IKonstruktTreeHelper, UmbracoMemberGroupTreeHelper>();
 
             builder.Services.AddTransient<KonstruktPropertyFilterHandlerFactory>();
             builder.Services.AddUnique<KonstruktGenericRepositoryFactory, KonstruktRepositoryFactory>();
@@ -55,6 +60,13 @@ namespace Konstrukt.Extensions
             builder.Services.AddSingleton<ScopedExecutionContext>();
 
             builder.Services.AddUnique<IKonstruktSecurityHelper, DataProtectionProviderSecurityHelper>();
+
+            builder.Services.AddSingleton<ILicensingFingerprinter, InstanceIdLicensingFingerprinter>();
+            builder.Services.AddSingleton(f => new LicensingService(
+                f.GetServices<ILicensingFingerprinter>(),
+                Enumerable.Empty<ILicense>(),
+                new[] { f.GetRequiredService<IOptions<KonstruktSettings>>().Value.Licensing.Directory },
+                f.GetRequiredService<IHostingEnvironment>()));
 
             return builder;
         }

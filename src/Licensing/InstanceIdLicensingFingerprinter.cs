@@ -23,7 +23,7 @@ namespace Konstrukt.Licensing
 
         public bool CanFingerprint()
         {
-            return true;
+            return !string.IsNullOrWhiteSpace(_umbracoSettings.CurrentValue.Id);
         }
 
         /// <summary>
@@ -49,8 +49,7 @@ namespace Konstrukt.Licensing
         }
 
         /// <summary>
-        /// Can still throw from GetFingerprint when the Id is missing, because CanFingerprint
-        /// always reports true.
+        /// Gives no fingerprint, rather than throwing, when no Id is configured.
         /// </summary>
         public bool TryGetFingerprint(out string fingerprint)
         {

@@ -15,6 +15,9 @@ using Umbraco.Cms.Core.Events;
 using Umbraco.Cms.Core.Hosting;
 using Umbraco.Cms.Core.Logging;
 using Umbraco.Cms.Core.Notifications;
+using Umbraco.Cms.Core.PropertyEditors;
+using Umbraco.Cms.Core.Serialization;
+using Umbraco.Cms.Core.Services;
 using Umbraco.Cms.Core.Strings;
 using Umbraco.Extensions;
 
@@ -39,17 +42,28 @@ public static class UmbracoHostRunner
         builder.AddConfiguration();
         builder.AddComposers();
 
+        // Umbraco's own value converters need its database layer, which isn't served: the stand-in
+        // host keeps the converters that its type scan finds outside Umbraco.Cms.Core.
+        builder.PropertyValueConverters().Clear()
+            .Append(typeLoader.GetTypes<IPropertyValueConverter>().Where(x => x.Assembly != typeof(IPropertyValueConverter).Assembly));
+
+        services.AddSingleton(typeLoader);
         services.AddSingleton(configuration);
         services.AddSingleton<IHostingEnvironment>(hostingEnvironment);
         services.AddSingleton<IShortStringHelper>(f => new DefaultShortStringHelper(
             new DefaultShortStringHelperConfig().WithDefault(f.GetRequiredService<IOptions<RequestHandlerSettings>>().Value)));
         services.AddSingleton(loggerFactory);
         services.AddLogging();
+        services.AddUnique<IEditorConfigurationParser, EditorConfigurationParser>();
+        services.AddUnique<IConfigurationEditorJsonSerializer, ConfigurationEditorJsonSerializer>();
+        services.AddUnique(InMemoryEntityService.Create());
         services.AddDataProtection();
         services.AddHttpContextAccessor();
 
         builder.Build();
         var provider = services.BuildServiceProvider();
+        Umbraco.Cms.Core.DependencyInjection.StaticServiceProvider.Instance = provider;
+        Umbraco.Cms.Web.Common.DependencyInjection.StaticServiceProvider.Instance = provider;
 
         provider.GetRequiredService<IEventAggregator>().Publish(new UmbracoApplicationStartingNotification(RuntimeLevel.Run, false));
         return provider;

@@ -1,6 +1,5 @@
 using Konstrukt.Configuration;
 using Konstrukt.Services;
-using Microsoft.Data.Sqlite;
 using Microsoft.Extensions.DependencyInjection;
 using Xunit;
 
@@ -14,42 +13,20 @@ public class EntityTests
     private readonly KonstruktCollectionConfig _notes;
     private readonly string _connectionString;
 
-    /// <summary>
-    /// Starts the entities site over a new SQLite database holding the site's tables.
-    /// </summary>
     public EntityTests()
     {
-        var contentRoot = Directory.CreateTempSubdirectory("konstrukt-tests").FullName;
-        _connectionString = $"Data Source={Path.Combine(contentRoot, "crm.db")}";
-        Execute("""
-            CREATE TABLE People (Id INTEGER PRIMARY KEY AUTOINCREMENT, Name TEXT, Email TEXT, Age INTEGER, Created TEXT, Modified TEXT,
-                Active INTEGER, Deleted INTEGER, Team TEXT, Status INTEGER);
-            CREATE TABLE Notes (Id INTEGER PRIMARY KEY AUTOINCREMENT, PersonId INTEGER, Text TEXT, Removed INTEGER);
-            """);
-
-        _services = TestSite.Start("entities", contentRoot, new Dictionary<string, string?>
-        {
-            ["ConnectionStrings:crm"] = _connectionString,
-            ["ConnectionStrings:crm_ProviderName"] = "Microsoft.Data.Sqlite",
-            ["ConnectionStrings:umbracoDbDSN"] = _connectionString,
-            ["ConnectionStrings:umbracoDbDSN_ProviderName"] = "Microsoft.Data.Sqlite",
-        });
+        _services = TestSite.StartWithDatabase(out _connectionString);
         _service = _services.GetRequiredService<KonstruktEntityService>();
         var config = _services.GetRequiredService<KonstruktConfig>();
         _people = config.Collections["person"];
         _notes = config.Collections["note"];
     }
 
-    private object? Execute(string sql)
-    {
-        using var connection = new SqliteConnection(_connectionString);
-        connection.Open();
-        using var command = connection.CreateCommand();
-        command.CommandText = sql;
-        return command.ExecuteScalar();
-    }
+    private object? Execute(string sql) => TestSite.Execute(_connectionString, sql);
 
-    private void SeedPeople() => Execute("""
+    private void SeedPeople() => SeedPeople(_connectionString);
+
+    internal static void SeedPeople(string connectionString) => TestSite.Execute(connectionString, """
         INSERT INTO People (Name, Age, Created, Modified, Active, Deleted, Team, Status) VALUES
             ('Ann', 30, '2020-03-01 00:00:00', '2020-03-01 00:00:00', 1, 0, 'red', 1),
             ('Bob', 17, '2021-03-01 00:00:00', '2021-03-01 00:00:00', 0, 0, 'blue', 0),
@@ -57,7 +34,6 @@ public class EntityTests
             ('Dee', 25, '2022-03-01 00:00:00', '2022-03-01 00:00:00', 0, 0, 'green', 1),
             ('Eve', 60, '2020-03-01 00:00:00', '2020-03-01 00:00:00', 1, 0, 'retired', 1);
         """);
-
     private string[] Names(string? query = null, IDictionary<string, object[]>? filters = null, string? dataView = null) =>
         _service.FindEntities(_people, null, 1, 10, query, filters, dataView, "name", "asc").Items.Cast<Person>().Select(x => x.Name).ToArray();
 

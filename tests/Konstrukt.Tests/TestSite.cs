@@ -36,6 +36,37 @@ public static class TestSite
 
         return UmbracoHostRunner.Start(configuration, contentRoot, typeof(TestSite).Assembly);
     }
+
+    /// <summary>
+    /// Starts the entities site over a new SQLite database holding the site's tables.
+    /// </summary>
+    public static IServiceProvider StartWithDatabase(out string connectionString)
+    {
+        var contentRoot = Directory.CreateTempSubdirectory("konstrukt-tests").FullName;
+        connectionString = $"Data Source={Path.Combine(contentRoot, "crm.db")}";
+        Execute(connectionString, """
+            CREATE TABLE People (Id INTEGER PRIMARY KEY AUTOINCREMENT, Name TEXT, Email TEXT, Age INTEGER, Created TEXT, Modified TEXT,
+                Active INTEGER, Deleted INTEGER, Team TEXT, Status INTEGER);
+            CREATE TABLE Notes (Id INTEGER PRIMARY KEY AUTOINCREMENT, PersonId INTEGER, Text TEXT, Removed INTEGER);
+            """);
+
+        return Start("entities", contentRoot, new Dictionary<string, string?>
+        {
+            ["ConnectionStrings:crm"] = connectionString,
+            ["ConnectionStrings:crm_ProviderName"] = "Microsoft.Data.Sqlite",
+            ["ConnectionStrings:umbracoDbDSN"] = connectionString,
+            ["ConnectionStrings:umbracoDbDSN_ProviderName"] = "Microsoft.Data.Sqlite",
+        });
+    }
+
+    public static object? Execute(string connectionString, string sql)
+    {
+        using var connection = new SqliteConnection(connectionString);
+        connection.Open();
+        using var command = connection.CreateCommand();
+        command.CommandText = sql;
+        return command.ExecuteScalar();
+    }
 }
 
 /// <summary>

@@ -121,7 +121,6 @@ namespace Konstrukt.Configuration.Builders
         public TBuilder AddTreeAfter(string treeAlias, string name, string icon, Action<KonstruktWithSectionTreeConfigBuilder> treeConfig) =>
             AddTree(KonstruktWithSectionTreeConfigBuilder.Create(_context, name, icon, relativePosition: new KonstruktRelativePosition { TargetAlias = treeAlias, Type = KonstruktRelativePositionType.After }, treeConfig: treeConfig));
 
-
         #region Dashboards
 
         public KonstruktDashboardConfigBuilder AddDashboard(string name)
@@ -172,6 +171,25 @@ namespace Konstrukt.Configuration.Builders
             _dashboardBuilders.Values.Select(x => x.Build()).ForEach(b => _config.Dashboards.Add(b.Alias, b));
             return _config;
         }
+
+        // <summary>
+        // Indexes the built trees, and the collections they hold into the given dictionary.
+        // </summary>
+        protected void PopulateSelectors(KonstruktDictionary<string, KonstruktCollectionConfig> collections)
+        {
+            // Populate selector dictionaries
+            foreach (var tree in _config.Children.Values.OfType<KonstruktTreeConfig>())
+            {
+                // Only children that are trees feed the lookup dictionaries, and only collections
+                // held directly in a tree's Items are indexed; Add on an existing key depends on
+                // the dictionary type, so duplicate aliases across trees need care.
+                _config.Trees.Add(tree.Alias, tree);
+                foreach (var collection in tree.Items.Values.OfType<KonstruktCollectionConfig>())
+                {
+                    collections.Add(collection.Alias, collection);
+                }
+            }
+        }
     }
 
     // <summary>
@@ -201,22 +219,12 @@ namespace Konstrukt.Configuration.Builders
         }
 
         // <summary>
-        // Builds this instance, indexing its trees and their collections as
-        // <see cref="KonstruktWithSectionConfigBuilder"/> does.
+        // Builds this instance, indexing its trees and their collections.
         // </summary>
         public override KonstruktSectionConfig Build()
         {
             base.Build();
-
-            foreach (var tree in _config.Children.Values.OfType<KonstruktTreeConfig>())
-            {
-                _config.Trees.Add(tree.Alias, tree);
-                foreach (var collection in tree.Items.Values.OfType<KonstruktCollectionConfig>())
-                {
-                    _config.Collections.Add(collection.Alias, collection);
-                }
-            }
-
+            PopulateSelectors(_config.Collections);
             return _config;
         }
     }

@@ -78,18 +78,7 @@ namespace Konstrukt.Configuration.Builders
             // Built extension trees are keyed by their own alias in WithTrees.
             _withTreeBuilders.Values.Select(x => x.Build()).ForEach(b => _config.WithTrees.Add(b.Alias, b));
 
-            // Populate selector dictionaries
-            foreach (var tree in _config.Children.Values.OfType<KonstruktTreeConfig>())
-            {
-                // Only children that are trees feed the lookup dictionaries, and only collections
-                // held directly in a tree's Items are indexed; Add on an existing key depends on
-                // the dictionary type, so duplicate aliases across trees need care.
-                _config.Trees.Add(tree.Alias, tree);
-                foreach (var collection in tree.Items.Values.OfType<KonstruktCollectionConfig>())
-                {
-                    _config.Collections.Add(collection.Alias, collection);
-                }
-            }
+            PopulateSelectors(_config.Collections);
 
             return _config;
         }

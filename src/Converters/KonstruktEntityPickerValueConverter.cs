@@ -42,10 +42,17 @@ namespace Konstrukt.Converters
         public override Type GetPropertyValueType(IPublishedPropertyType propertyType)
         {
             // TryGetCollectionConfig throws instead of returning false, so a misconfigured data
-            // type fails here and never reaches the base type.
-            if (TryGetCollectionConfig(propertyType, out KonstruktCollectionConfig collectionConfig))
+            // type is logged here and falls back to the base type.
+            try
             {
-                return typeof(IEnumerable<>).MakeGenericType(collectionConfig.EntityType);
+                if (TryGetCollectionConfig(propertyType, out KonstruktCollectionConfig collectionConfig))
+                {
+                    return typeof(IEnumerable<>).MakeGenericType(collectionConfig.EntityType);
+                }
+            }
+            catch (Exception ex)
+            {
+                _logger.LogError(ex, "Error getting the property value type");
             }
             return base.GetPropertyValueType(propertyType);
         }

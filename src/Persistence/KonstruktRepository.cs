@@ -211,7 +211,7 @@ public abstract class KonstruktRepository<TEntity, TId> : IKonstruktRepository, 
                 // Re-read without events; if no entity is found the delete fails with an error
                 // message.
                 OperationResult<TEntity> itemResult = Get(id, false);
-                if (itemResult.Success)
+                if (itemResult.Success && itemResult.Model != null)
                 {
                     itemResult.Model!.SetPropertyValue(_context.Collection.DeletedProperty, GetDeletedValue(_context.Collection.DeletedProperty));
                     // Returns through Update with events off, so no save notifications fire, no
@@ -401,8 +401,8 @@ public abstract class KonstruktRepository<TEntity, TId> : IKonstruktRepository, 
     }
     OperationResult IKonstruktRepository.Delete(object id, bool raiseEvents)
     {
-        // Unlike Get, this always goes through the converter, even when the id already has the
-        // right type.
+        // Like Get, an id that already has the right type is used as is; any other goes through
+        // the converter.
         return Delete(id.GetType() == typeof(TId) ? (TId)id : (TId)TypeDescriptor.GetConverter(typeof(TId)).ConvertFrom(id)!, raiseEvents);
     }
     OperationResult<IEnumerable<object>> IKonstruktRepository.GetAll(LambdaExpression whereClause, LambdaExpression orderBy, SortDirection orderByDirection, bool raiseEvents)
@@ -434,8 +434,8 @@ public abstract class KonstruktRepository<TEntity, TId> : IKonstruktRepository, 
     private object GetDeletedValue(KonstruktPropertyConfig deletedProp)
     {
         if (deletedProp.Type == typeof(bool)) return true;
-        // TotalSeconds is a double, so the value carries a fractional part and is not an int or
-        // long.
+        // TotalSeconds is a double, so it is truncated to whole seconds and converted to the
+        // property's own type.
         if (deletedProp.Type == typeof(int) || deletedProp.Type == typeof(long)) return Convert.ChangeType((long)DateTime.UtcNow.Subtract(new DateTime(1970, 1, 1)).TotalSeconds, deletedProp.Type);
         throw new ApplicationException("Unsupported deleted property type: " + deletedProp.Type);
     }

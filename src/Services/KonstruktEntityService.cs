@@ -440,7 +440,7 @@ public class KonstruktEntityService
         }
 
         // Cards that aren't default cards work out their own value, returned as a string.
-        return cfg!.GetValue().ToString();
+        return cfg!.GetValue(parentId!).ToString();
     }
 
     public KonstruktSettingsConfig? GetActionSettings(KonstruktCollectionConfig collection, string actionAlias)

@@ -28,7 +28,8 @@ public class ConfigurationTests
                         .AddCollection<Person>(x => x.Id, "Person", "People", "The people", person => person
                             .AddChildCollection<Note>(x => x.Id, x => x.PersonId, "Note", "Notes", "Notes on a person", note => { })
                             .AddChildCollectionGroup("Extras", extras => extras
-                                .AddChildCollection<Note>(x => x.Id, x => x.PersonId, "Tag", "Tags", "Tags of a person")))))));
+                                .AddChildCollection<Note>(x => x.Id, x => x.PersonId, "Tag", "Tags", "Tags of a person"))))))
+            .AddTree("Suppliers", "icon-truck", tree => tree.AddFolder("Archive", "icon-folder")));
 
         var config = new KonstruktConfigValidatorRun().Build(builder);
 
@@ -50,6 +51,7 @@ public class ConfigurationTests
         Assert.Same(person, tree.Items["person"]);
         Assert.Equal(new[] { "note", "person", "tag" }, section.Collections.Keys.OrderBy(x => x));
         Assert.Same(section, config.CollectionSourceMap["tag"]);
+        Assert.Equal(new[] { "people", "suppliers" }, section.Items.Keys.OrderBy(x => x));
     }
 
     [Fact]

@@ -44,13 +44,13 @@ public class EntityPickerTests
     [Fact]
     public void A_data_type_without_a_known_collection_or_a_value_converts_to_null()
     {
-        var converter = _services.GetRequiredService<PropertyValueConverterCollection>().OfType<Konstrukt.Converters.KonstruktEntityPickerValueConverter>().Single();
-
         foreach (var configuration in new[] { "{}", """{ "collection": "blog,person" }""", """{ "collection": "crm,nothing" }""" })
         {
-            Assert.Null(converter.ConvertIntermediateToObject(null!, PropertyType(configuration), PropertyCacheLevel.Element, new[] { "1" }, false));
+            var propertyType = PropertyType(configuration);
+            Assert.Equal(typeof(object), propertyType.ModelClrType);
+            Assert.Null(propertyType.ConvertInterToObject(null!, PropertyCacheLevel.Element, new[] { "1" }, false));
         }
-        Assert.Null(converter.ConvertSourceToIntermediate(null!, PropertyType("""{ "collection": "crm,person" }"""), "", false));
+        Assert.Null(PropertyType("""{ "collection": "crm,person" }""").ConvertSourceToInter(null!, "", false));
     }
 
     /// <summary>

@@ -1,6 +1,7 @@
 using Konstrukt.Configuration;
 using Konstrukt.Services;
 using Microsoft.Extensions.DependencyInjection;
+using Umbraco.Cms.Core.Events;
 using Xunit;
 
 namespace Konstrukt.Tests;
@@ -113,7 +114,8 @@ public class EntityTests
         SeedPeople();
 
         Assert.Equal("3 adults", _service.GetCardValue(_people, "adults"));
-        Assert.Equal("7", _service.GetCardValue(_people, "seven"));
+        Assert.Equal("none", _service.GetCardValue(_people, "parent"));
+        Assert.Equal("4", _service.GetCardValue(_notes, "parent", 4));
     }
 
     [Fact]
@@ -143,7 +145,7 @@ public class EntityTests
     }
 
     [Fact]
-    public void A_failing_repository_surfaces_its_message_and_an_unknown_id_gives_null()
+    public void A_failing_repository_surfaces_its_message_and_an_unknown_id_gives_null_or_fails_to_delete()
     {
         Assert.Null(_service.GetEntity(_people, 99));
 
@@ -151,5 +153,7 @@ public class EntityTests
 
         var ex = Assert.Throws<ApplicationException>(() => _service.FindEntities(_people));
         Assert.Contains("People", ex.Message);
+        Assert.Equal(0, _service.DeleteEntity(_notes, 999));
+        Assert.Contains(_services.GetRequiredService<IEventMessagesFactory>().Get().GetAll(), x => x.Message == "No entity found with the ID 999");
     }
 }

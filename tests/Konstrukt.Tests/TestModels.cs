@@ -77,11 +77,11 @@ public static class TestBuilders
     public static KonstruktConfigBuilder NewBuilder() => KonstruktConfigBuilder.Create(Context());
 }
 
-public class SevenCard : KonstruktCard
+public class ParentCard : KonstruktCard
 {
-    public SevenCard() : base("seven", "Seven") { }
+    public ParentCard() : base("parent", "Parent") { }
 
-    public override object GetValue(object? parentId = null) => 7;
+    public override object GetValue(object? parentId = null) => parentId ?? "none";
 }
 
 public class Memo

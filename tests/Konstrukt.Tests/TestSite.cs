@@ -105,10 +105,11 @@ public class TestConfigurator : IKonstruktConfigurator
                         .AddFilterableProperty(x => x.Status, filter => { })
                         .AddDataView("Adults", x => x.Age >= 18)
                         .AddCard("Adults", x => x.Age >= 18, card => card.SetFormat(count => $"{count} adults"))
-                        .AddCard<SevenCard>()
+                        .AddCard<ParentCard>()
                         .AddAction<ExportAction>(action => { })
                         .AddChildCollection<Note>(x => x.Id, x => x.PersonId, "Note", "Notes", "Notes on a person", notes => notes
-                            .SetDeletedProperty(x => x.Removed)))
+                            .SetDeletedProperty(x => x.Removed)
+                            .AddCard<ParentCard>()))
                     .AddCollection<Memo>(x => x.Id, "Memo", "Memos", "Memos", memos => memos.SetRepositoryType<MemoRepository>())));
                 break;
             case "extends its own section":

@@ -22,7 +22,8 @@ namespace Konstrukt.Configuration.Builders
 
         /// <summary>
         /// Builds every child into Children, and into Items every item below this one by alias:
-        /// each child and, for a child that is itself a parent, its own items.
+        /// each child and, for a child that is itself a parent, its own items. A tree is its own
+        /// root, so its items stay in the tree.
         /// </summary>
         public override TConfig Build()
         {
@@ -30,7 +31,7 @@ namespace Konstrukt.Configuration.Builders
             {
                 _config.Children.Add(child.Alias, child);
                 _config.Items.Add(child.Alias, child);
-                if (child is KonstruktParentItemConfig parent)
+                if (child is KonstruktParentItemConfig parent && child is not KonstruktTreeConfig)
                 {
                     foreach (var item in parent.Items)
                         _config.Items.Add(item.Key, item.Value);

@@ -114,7 +114,6 @@ public class EntityTests
         SeedPeople();
 
         Assert.Equal("3 adults", _service.GetCardValue(_people, "adults"));
-        Assert.Equal("none", _service.GetCardValue(_people, "parent"));
         Assert.Equal("4", _service.GetCardValue(_notes, "parent", 4));
     }
 

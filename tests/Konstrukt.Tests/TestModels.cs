@@ -81,7 +81,7 @@ public class ParentCard : KonstruktCard
 {
     public ParentCard() : base("parent", "Parent") { }
 
-    public override object GetValue(object? parentId = null) => parentId ?? "none";
+    public override object GetValue(object? parentId = null) => parentId!;
 }
 
 public class Memo

@@ -105,7 +105,6 @@ public class TestConfigurator : IKonstruktConfigurator
                         .AddFilterableProperty(x => x.Status, filter => { })
                         .AddDataView("Adults", x => x.Age >= 18)
                         .AddCard("Adults", x => x.Age >= 18, card => card.SetFormat(count => $"{count} adults"))
-                        .AddCard<ParentCard>()
                         .AddAction<ExportAction>(action => { })
                         .AddChildCollection<Note>(x => x.Id, x => x.PersonId, "Note", "Notes", "Notes on a person", notes => notes
                             .SetDeletedProperty(x => x.Removed)

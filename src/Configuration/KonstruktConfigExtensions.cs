@@ -8,9 +8,8 @@ namespace Konstrukt.Configuration
     internal static class KonstruktConfigExtensions
     {
         /// <summary>
-        /// Resolves a collection source config by its type and alias. Only sections and context
-        /// apps are looked up here. A dashboard source type falls to the default branch and throws,
-        /// even though dashboards implement IKonstruktCollectionSourceConfig.
+        /// Resolves a collection source config by its type and alias: a section, a context app or a
+        /// dashboard.
         /// </summary>
         public static IKonstruktCollectionSourceConfig GetContainerConfig(
             this KonstruktConfig config,
@@ -25,8 +24,10 @@ namespace Konstrukt.Configuration
                     return config.Sections[collectionSourceAlias];
                 case Models.KonstruktCollectionSourceType.ContextApp:
                     return config.ContextApps[collectionSourceAlias];
+                case Models.KonstruktCollectionSourceType.Dashboard:
+                    return config.Dashboards[collectionSourceAlias];
                 default:
-                    // Reached by any source type not listed above, including Dashboard.
+                    // Reached by any source type not listed above.
                     throw new ApplicationException($"Unknown container type `{collectionSourceType}`");
             }
         }

@@ -74,11 +74,12 @@ namespace Konstrukt.Helpers
                     paramX, paramY
                 );
                 var newLambdaFunc = Expression.Lambda<Func<object, object>>(
-                    Expression.Call(exp, getMethod),
+                    Expression.Convert(Expression.Call(exp, getMethod), typeof(object)),
                     paramX
                 );
 
-                // For x.A.B.C this gives "ABC", the names joined with no separator.
+                // The getter boxes the value, so value-type properties such as int get accessors
+                // too. For x.A.B.C this gives "ABC", the names joined with no separator.
                 var name = string.Join("", propertyNames);
                 var setter = newLambdaAction.Compile();
                 var getter = newLambdaFunc.Compile();

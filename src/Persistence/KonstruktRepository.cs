@@ -214,9 +214,17 @@ public abstract class KonstruktRepository<TEntity, TId> : IKonstruktRepository, 
                 if (itemResult.Success && itemResult.Model != null)
                 {
                     itemResult.Model!.SetPropertyValue(_context.Collection.DeletedProperty, GetDeletedValue(_context.Collection.DeletedProperty));
-                    // Returns through Update with events off, so no save notifications fire, no
-                    // deleted notification is raised, and only the modified timestamp changes.
-                    return Update(itemResult.Model!, false);
+                    // Saves through Update with events off, so no save notifications fire and only
+                    // the modified timestamp changes; the deleted notification follows as for a
+                    // hard delete.
+                    OperationResult<TEntity> updateResult = Update(itemResult.Model!, false);
+                    if (raiseEvents && updateResult.Success)
+                    {
+                        deletedNotification = new KonstruktEntityDeletedNotification(existing.Success ? existing.Model : null, eventMessages);
+                        deletedNotification.WithStateFrom(deletingNotification!);
+                        _context.EventAggregator.Publish(deletedNotification);
+                    }
+                    return updateResult;
                 }
                 else
                 {

@@ -67,6 +67,7 @@ public class ConfigurationTests
                     .AddCollection<Note>(x => x.Id, x => x.PersonId, "Page note", "Page notes", "Notes on the page"))
                 .AddVirtualSubTree(ctx => true, subTree => subTree
                     .AddCollection<Note>(x => x.Id, x => x.PersonId, "Sub note", "Sub notes", "Notes under a node"))));
+        builder.WithSection("settings", section => section.WithTree("documentTypes", tree => tree.AddContextApp("Type notes", "icon-notepad", app => { })));
 
         var config = new KonstruktConfigValidatorRun().Build(builder);
 
@@ -84,6 +85,7 @@ public class ConfigurationTests
         var contentType = new ContentType(Context().ShortStringHelper, -1);
         Assert.True(contextApp.VisibilityExpression(new Konstrukt.Configuration.ContextApps.KonstruktCollectionVisibilityContext { Source = new Content("Home", -1, contentType) }));
         Assert.False(contextApp.VisibilityExpression(new Konstrukt.Configuration.ContextApps.KonstruktCollectionVisibilityContext { Source = new Media("Photo", -1, new MediaType(Context().ShortStringHelper, -1)) }));
+        Assert.True(config.ContextApps["typenotes"].VisibilityExpression(new Konstrukt.Configuration.ContextApps.KonstruktCollectionVisibilityContext { Source = contentType }));
     }
 
     [Fact]
@@ -131,6 +133,7 @@ public class ConfigurationTests
         Assert.Equal(new[] { "export", "delete" }, person.Actions.Values.OrderBy(x => x.Ordinal).Select(x => x.Alias));
         Assert.Equal("Format", Assert.Single(Assert.Single(person.Actions["export"].Settings.Fieldsets).Fields).Property.Name);
         Assert.Equal(new[] { "Email" }, person.EncryptedProperties.Select(x => x.Name));
+        Assert.Equal(30, person.ListView.Fields.Last().Property.PropertyGetter(new Person { Age = 30 }));
     }
 
     [Fact]

@@ -53,8 +53,8 @@ namespace Konstrukt.Configuration.Filters.Handlers
         }
 
         /// <summary>
-        /// Each value picks the option whose key has the same string form; values with no match are
-        /// skipped. If none match, the result is null.
+        /// Each value picks the option whose key has the same string form; values with no match,
+        /// such as null, are skipped. If none match, the result is null.
         /// </summary>
         public override LambdaExpression GenerateFilterExpression(ParameterExpression parameter, object[] values)
         {
@@ -67,7 +67,7 @@ namespace Konstrukt.Configuration.Filters.Handlers
             {
                 // GetOptions is called again for each value, so the options builder is resolved
                 // each time.
-                var filter = GetOptions().FirstOrDefault(x => x.Key.ToString() == val.ToString());
+                var filter = GetOptions().FirstOrDefault(x => x.Key.ToString() == val?.ToString());
                 if (filter != null)
                 {
                     var propExpression = Expression.Property(parameter, Config.Property.PropertyInfo);

@@ -53,7 +53,7 @@ namespace Konstrukt.Configuration.Actions
         public abstract TResult Execute(string collectionAlias, object[] entityIds);
 
         // <inheritdoc />
-        public override KonstruktActionResult Execute(string collectionAlias, object[] entityIds, object settings) => (KonstruktActionResult)Execute(collectionAlias, entityIds);
+        public override KonstruktActionResult Execute(string collectionAlias, object[] entityIds, object settings) => Execute(collectionAlias, entityIds);
     }
 
 
@@ -84,6 +84,6 @@ namespace Konstrukt.Configuration.Actions
         public abstract TResult Execute(string collectionAlias, object[] entityIds, TSettings settings);
 
         // <inheritdoc />
-        public override KonstruktActionResult Execute(string collectionAlias, object[] entityIds, object settings) => (KonstruktActionResult)Execute(collectionAlias, entityIds, (TSettings)settings);
+        public override KonstruktActionResult Execute(string collectionAlias, object[] entityIds, object settings) => Execute(collectionAlias, entityIds, (TSettings)settings);
     }
 }

@@ -53,8 +53,7 @@ namespace Konstrukt.Configuration.Builders
         /// </summary>
         KonstruktChildItemConfig IKonstruktChildItemConfigBuilder.Build()
         {
-            // The cast holds because TConfig is constrained to KonstruktChildItemConfig.
-            return (KonstruktChildItemConfig)Build();
+            return Build();
         }
     }
 }

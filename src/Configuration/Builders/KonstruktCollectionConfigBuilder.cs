@@ -160,7 +160,7 @@ namespace Konstrukt.Configuration.Builders
 		{
 			// Passes this builder so the chainable filter builder can hand control back to the
 			// collection.
-			var builder = KonstruktChainablePropertyFilterConfigBuilder<TBuilder, TEntityType, TValueType>.Create(_context, filterPropertyExpression, (KonstruktCollectionConfigBuilder<TBuilder, TEntityType>)Builder);
+			var builder = KonstruktChainablePropertyFilterConfigBuilder<TBuilder, TEntityType, TValueType>.Create(_context, filterPropertyExpression, Builder);
 			_propertyFilterBuilders.Add(builder);
 			return builder;
 		}

@@ -12,9 +12,7 @@ public class KonstruktSettingsConfigBuilder<TEntityType> : KonstruktBaseConfigBu
 	{
 		var config = new KonstruktSettingsConfig( typeof( TEntityType ) );
 
-		var builder = new KonstruktSettingsConfigBuilder<TEntityType>( context, config, configure );
-
-		return builder;
+		return new KonstruktSettingsConfigBuilder<TEntityType>( context, config, configure );
 	}
 
 	private KonstruktSettingsConfigBuilder(

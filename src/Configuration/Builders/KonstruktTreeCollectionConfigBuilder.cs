@@ -40,9 +40,7 @@ public class KonstruktTreeCollectionConfigBuilder<TEntityType> :
 			iconSingular,
 			iconPlural );
 
-		var builder = new KonstruktTreeCollectionConfigBuilder<TEntityType>( context, config, configure );
-
-		return builder;
+		return new KonstruktTreeCollectionConfigBuilder<TEntityType>( context, config, configure );
 	}
 
 	protected override KonstruktTreeCollectionConfigBuilder<TEntityType> Builder => this;

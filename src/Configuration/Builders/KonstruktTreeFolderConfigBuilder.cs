@@ -19,9 +19,7 @@ public class KonstruktTreeFolderConfigBuilder : KonstruktTreeContainerConfigBuil
 
 		var config = new KonstruktFolderConfig( alias, name, icon, null );
 
-		var builder = new KonstruktTreeFolderConfigBuilder( context, config, configure );
-
-		return builder;
+		return new KonstruktTreeFolderConfigBuilder( context, config, configure );
 	}
 
 	protected override KonstruktTreeFolderConfigBuilder Builder => this;

@@ -17,9 +17,7 @@ public class KonstruktTreeGroupConfigBuilder : KonstruktTreeContainerConfigBuild
 
 		var config = new KonstruktTreeGroupConfig( alias, name );
 
-		var builder = new KonstruktTreeGroupConfigBuilder( context, config, configure );
-
-		return builder;
+		return new KonstruktTreeGroupConfigBuilder( context, config, configure );
 	}
 
 	protected override KonstruktTreeGroupConfigBuilder Builder => this;

@@ -38,9 +38,7 @@ public class KonstruktVirtualSubTreeCollectionConfigBuilder<TEntityType> :
 			iconSingular,
 			iconPlural );
 
-		var builder = new KonstruktVirtualSubTreeCollectionConfigBuilder<TEntityType>( context, config, configure );
-
-		return builder;
+		return new KonstruktVirtualSubTreeCollectionConfigBuilder<TEntityType>( context, config, configure );
 	}
 
 	protected override KonstruktVirtualSubTreeCollectionConfigBuilder<TEntityType> Builder => this;

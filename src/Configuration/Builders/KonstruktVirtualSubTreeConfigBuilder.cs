@@ -19,9 +19,7 @@ public class KonstruktVirtualSubTreeConfigBuilder : KonstruktVirtualSubTreeConta
 	{
 		var config = new KonstruktVirtualSubTreeConfig( sectionAlias, treeAlias, visibility );
 
-		var builder = new KonstruktVirtualSubTreeConfigBuilder( context, config, configure );
-
-		return builder;
+		return new KonstruktVirtualSubTreeConfigBuilder( context, config, configure );
 	}
 
 	/// <summary>

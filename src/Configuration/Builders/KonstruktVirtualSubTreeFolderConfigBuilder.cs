@@ -27,9 +27,7 @@ namespace Konstrukt.Configuration.Builders
 
             // Any configure callback runs inside the constructor, so the returned builder already
             // carries the caller's settings.
-            var builder = new KonstruktVirtualSubTreeFolderConfigBuilder(context, config, configure);
-
-            return builder;
+            return new KonstruktVirtualSubTreeFolderConfigBuilder(context, config, configure);
         }
 
         /// <summary>

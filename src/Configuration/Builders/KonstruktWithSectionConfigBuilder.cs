@@ -28,8 +28,7 @@ namespace Konstrukt.Configuration.Builders
             // then lowercase.
             alias = alias.ToSafeAlias(context.ShortStringHelper).ToLower();
             var resultConfig = new KonstruktWithSectionConfig(alias);
-            var resultBuilder = new KonstruktWithSectionConfigBuilder(context, resultConfig, configure);
-            return resultBuilder;
+            return new KonstruktWithSectionConfigBuilder(context, resultConfig, configure);
         }
 
         // <summary>

@@ -41,9 +41,7 @@ namespace Konstrukt.Configuration.Builders
                 config.GroupAlias = groupName!.ToSafeAlias(context.ShortStringHelper).ToLower();
             }
 
-            var builder = new KonstruktWithSectionTreeConfigBuilder(context, config, treeConfig);
-
-            return builder;
+            return new KonstruktWithSectionTreeConfigBuilder(context, config, treeConfig);
         }
 
         /// <summary>

@@ -35,8 +35,7 @@ namespace Konstrukt.Configuration.Builders
         {
             alias = alias.ToSafeAlias(context.ShortStringHelper).ToLower();
             var resultConfig = new KonstruktWithTreeConfig(alias);
-            var resultBuilder = new KonstruktWithTreeConfigBuilder(context, resultConfig, configure);
-            return resultBuilder;
+            return new KonstruktWithTreeConfigBuilder(context, resultConfig, configure);
         }
 
         // <summary>

@@ -18,14 +18,14 @@ namespace Konstrukt.Extensions
                 ?.GetValue(instance);
         }
 
-        public static void SetPropertyValue(this System.Type type, object instanceobject, string propertyName, object value)
+        public static void SetPropertyValue(this System.Type type, object instance, string propertyName, object value)
         {
             var prop = type.GetProperty(propertyName, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase);
             // If no property has that name, prop is null and this throws. Read-only properties are
             // skipped silently.
             if (prop.CanWrite)
             {
-                prop.SetValue(instanceobject, value);
+                prop.SetValue(instance, value);
             }
         }
 

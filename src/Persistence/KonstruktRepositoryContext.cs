@@ -13,14 +13,14 @@ public class KonstruktRepositoryContext
     /// Both services are resolved once, at construction, so a context built from a provider that
     /// lacks either registration throws here rather than on first use.
     /// </summary>
-    public KonstruktRepositoryContext(KonstruktCollectionConfig collectionConfig, IServiceProvider _services)
+    public KonstruktRepositoryContext(KonstruktCollectionConfig collectionConfig, IServiceProvider services)
     {
         Collection = collectionConfig;
-        Services = _services;
+        Services = services;
 
         // Cached so the repository does not go back to the provider for every save or delete.
-        EventAggregator = _services.GetRequiredService<IEventAggregator>();
-        EventMessagesFactory = _services.GetRequiredService<IEventMessagesFactory>();
+        EventAggregator = services.GetRequiredService<IEventAggregator>();
+        EventMessagesFactory = services.GetRequiredService<IEventMessagesFactory>();
     }
 
     /// <summary>

@@ -150,22 +150,22 @@ public class KonstruktEntityService
 
         // Any direction other than "asc" counts as descending; if none is given, the collection
         // default is used.
-        SortDirection sordDir = (!orderDirection.IsNullOrWhiteSpace()
+        SortDirection sortDirection = (!orderDirection.IsNullOrWhiteSpace()
             ? orderDirection.InvariantEquals("asc") ? SortDirection.Ascending : SortDirection.Descending
             : collection.SortDirection);
 
         PagedResult<object>? items = null;
         using (IKonstruktRepository? repo = _repositoryFactory.GetRepository(collection))
         {
-            OperationResult<PagedResult<object>?>? results = repo?.GetPaged(pageNumber, pageSize, filter, orderBySelector, sordDir);
+            OperationResult<PagedResult<object>?>? results = repo?.GetPaged(pageNumber, pageSize, filter, orderBySelector, sortDirection);
 
             // A failure with no error message is swallowed and yields an empty page.
             if (!results!.Success)
             {
-                EventMessage? ex = results.EventMessages.GetAll().FirstOrDefault(x => x.MessageType == EventMessageType.Error);
-                if (ex is not null)
+                EventMessage? error = results.EventMessages.GetAll().FirstOrDefault(x => x.MessageType == EventMessageType.Error);
+                if (error is not null)
                 {
-                    throw new ApplicationException(ex.Message);
+                    throw new ApplicationException(error.Message);
                 }
             }
             else
@@ -209,10 +209,10 @@ public class KonstruktEntityService
 
             if (!results!.Success)
             {
-                EventMessage? ex = results.EventMessages.GetAll().FirstOrDefault(x => x.MessageType == EventMessageType.Error);
-                if (ex is not null)
+                EventMessage? error = results.EventMessages.GetAll().FirstOrDefault(x => x.MessageType == EventMessageType.Error);
+                if (error is not null)
                 {
-                    throw new ApplicationException(ex.Message);
+                    throw new ApplicationException(error.Message);
                 }
             }
             else
@@ -292,20 +292,20 @@ public class KonstruktEntityService
     {
         using (IKonstruktRepository? repo = _repositoryFactory.GetRepository(collection))
         {
-            var x = repo?.Get(id);
+            var result = repo?.Get(id);
 
             // A failed result with no error message returns null, just like not found.
-            if (!x!.Success)
+            if (!result!.Success)
             {
-                EventMessage? ex = x.EventMessages.GetAll().FirstOrDefault(x => x.MessageType == EventMessageType.Error);
-                if (ex is not null)
+                EventMessage? error = result.EventMessages.GetAll().FirstOrDefault(x => x.MessageType == EventMessageType.Error);
+                if (error is not null)
                 {
-                    throw new ApplicationException(ex.Message);
+                    throw new ApplicationException(error.Message);
                 }
             }
             else
             {
-                return x.Model;
+                return result.Model;
             }
         }
         return null;
@@ -320,10 +320,10 @@ public class KonstruktEntityService
 
             if (!results!.Success)
             {
-                EventMessage? ex = results.EventMessages.GetAll().FirstOrDefault(x => x.MessageType == EventMessageType.Error);
-                if (ex is not null)
+                EventMessage? error = results.EventMessages.GetAll().FirstOrDefault(x => x.MessageType == EventMessageType.Error);
+                if (error is not null)
                 {
-                    throw new ApplicationException(ex.Message);
+                    throw new ApplicationException(error.Message);
                 }
             }
             else

@@ -38,10 +38,10 @@ public class KonstruktChainableEditorFieldConfigBuilder<TEntityType, TValueType>
 	/// </summary>
 	public KonstruktEditorFieldsetConfigBuilder<TEntityType> SetVisibility(Predicate<KonstruktEditorFieldsetVisibilityContext> visibilityExpression) => _fieldsetBuilder.SetVisibility(visibilityExpression);
 	/// <summary>
-	/// TValueType1 lets the next field have its own value type, separate from this field's
+	/// TFieldValueType lets the next field have its own value type, separate from this field's
 	/// TValueType; the result is a new chainable field, so the chain moves to it.
 	/// </summary>
-	public KonstruktChainableEditorFieldConfigBuilder<TEntityType, TValueType1> AddField<TValueType1>(Expression<Func<TEntityType, TValueType1>> fieldExpression) => _fieldsetBuilder.AddField<TValueType1>(fieldExpression);
-	public KonstruktEditorFieldsetConfigBuilder<TEntityType> AddField<TValueType1>(Expression<Func<TEntityType, TValueType1>> fieldExpression, Action<KonstruktEditorFieldConfigBuilder<TEntityType, TValueType1>> fieldConfig) => _fieldsetBuilder.AddField<TValueType1>(fieldExpression, fieldConfig);
-	public KonstruktEditorFieldsetConfigBuilder<TEntityType> AddField<TValueType1>(KonstruktEditorFieldConfigBuilder<TEntityType, TValueType1> fieldConfig) => _fieldsetBuilder.AddField<TValueType1>(fieldConfig);
+	public KonstruktChainableEditorFieldConfigBuilder<TEntityType, TFieldValueType> AddField<TFieldValueType>(Expression<Func<TEntityType, TFieldValueType>> fieldExpression) => _fieldsetBuilder.AddField<TFieldValueType>(fieldExpression);
+	public KonstruktEditorFieldsetConfigBuilder<TEntityType> AddField<TFieldValueType>(Expression<Func<TEntityType, TFieldValueType>> fieldExpression, Action<KonstruktEditorFieldConfigBuilder<TEntityType, TFieldValueType>> fieldConfig) => _fieldsetBuilder.AddField<TFieldValueType>(fieldExpression, fieldConfig);
+	public KonstruktEditorFieldsetConfigBuilder<TEntityType> AddField<TFieldValueType>(KonstruktEditorFieldConfigBuilder<TEntityType, TFieldValueType> fieldConfig) => _fieldsetBuilder.AddField<TFieldValueType>(fieldConfig);
 }

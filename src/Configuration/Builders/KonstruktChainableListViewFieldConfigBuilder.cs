@@ -64,27 +64,27 @@ namespace Konstrukt.Configuration.Builders
         /// <summary>
         /// Adds the field.
         /// </summary>
-        /// <typeparam name="T0"></typeparam>
+        /// <typeparam name="TFieldValueType"></typeparam>
         /// <param name="fieldExpression">The field expression.</param>
         /// <returns></returns>
-        public KonstruktChainableListViewFieldConfigBuilder<TEntityType, T0> AddField<T0>(Expression<Func<TEntityType, T0>> fieldExpression) => _listViewBuilder.AddField<T0>(fieldExpression);
+        public KonstruktChainableListViewFieldConfigBuilder<TEntityType, TFieldValueType> AddField<TFieldValueType>(Expression<Func<TEntityType, TFieldValueType>> fieldExpression) => _listViewBuilder.AddField<TFieldValueType>(fieldExpression);
 
         /// <summary>
         /// Adds the field.
         /// </summary>
-        /// <typeparam name="T0"></typeparam>
+        /// <typeparam name="TFieldValueType"></typeparam>
         /// <param name="fieldExpression">The field expression.</param>
         /// <param name="fieldConfig">The field config.</param>
         /// <returns></returns>
-        public KonstruktListViewConfigBuilder<TEntityType> AddField<T0>(Expression<Func<TEntityType, T0>> fieldExpression, Action<KonstruktListViewFieldConfigBuilder<TEntityType, T0>> fieldConfig) => _listViewBuilder.AddField<T0>(fieldExpression, fieldConfig);
+        public KonstruktListViewConfigBuilder<TEntityType> AddField<TFieldValueType>(Expression<Func<TEntityType, TFieldValueType>> fieldExpression, Action<KonstruktListViewFieldConfigBuilder<TEntityType, TFieldValueType>> fieldConfig) => _listViewBuilder.AddField<TFieldValueType>(fieldExpression, fieldConfig);
 
         /// <summary>
         /// Adds the field.
         /// </summary>
-        /// <typeparam name="T0"></typeparam>
+        /// <typeparam name="TFieldValueType"></typeparam>
         /// <param name="fieldConfig">The field config.</param>
         /// <returns></returns>
-        public KonstruktListViewConfigBuilder<TEntityType> AddField<T0>(KonstruktListViewFieldConfigBuilder<TEntityType, T0> fieldConfig) => _listViewBuilder.AddField<T0>(fieldConfig);
+        public KonstruktListViewConfigBuilder<TEntityType> AddField<TFieldValueType>(KonstruktListViewFieldConfigBuilder<TEntityType, TFieldValueType> fieldConfig) => _listViewBuilder.AddField<TFieldValueType>(fieldConfig);
 
         /// <summary>
         /// Sets the size of the page.

@@ -163,19 +163,19 @@ namespace Konstrukt.Configuration.Builders
         /// <summary>
         /// Adds a property filter.
         /// </summary>
-        /// <typeparam name="T0"></typeparam>
+        /// <typeparam name="TFilterValueType"></typeparam>
         /// <param name="filterPropertyExpression">The filter property expression.</param>
         /// <returns></returns>
-        public KonstruktChainablePropertyFilterConfigBuilder<TCollectionBuilder, TEntityType, T0> AddFilterableProperty<T0>(Expression<Func<TEntityType, T0>> filterPropertyExpression) => _parentBuilder.AddFilterableProperty<T0>(filterPropertyExpression);
+        public KonstruktChainablePropertyFilterConfigBuilder<TCollectionBuilder, TEntityType, TFilterValueType> AddFilterableProperty<TFilterValueType>(Expression<Func<TEntityType, TFilterValueType>> filterPropertyExpression) => _parentBuilder.AddFilterableProperty<TFilterValueType>(filterPropertyExpression);
 
         /// <summary>
         /// Adds a property filter.
         /// </summary>
-        /// <typeparam name="T0"></typeparam>
+        /// <typeparam name="TFilterValueType"></typeparam>
         /// <param name="filterPropertyExpression">The filter property expression.</param>
         /// <param name="fieldConfig">The field config.</param>
         /// <returns></returns>
-        public TCollectionBuilder AddFilterableProperty<T0>(Expression<Func<TEntityType, T0>> filterPropertyExpression, Action<KonstruktPropertyFilterConfigBuilder<TEntityType, T0>> fieldConfig) => _parentBuilder.AddFilterableProperty<T0>(filterPropertyExpression, fieldConfig);
+        public TCollectionBuilder AddFilterableProperty<TFilterValueType>(Expression<Func<TEntityType, TFilterValueType>> filterPropertyExpression, Action<KonstruktPropertyFilterConfigBuilder<TEntityType, TFilterValueType>> fieldConfig) => _parentBuilder.AddFilterableProperty<TFilterValueType>(filterPropertyExpression, fieldConfig);
 
         /// <summary>
         /// Sets the query filter.

@@ -431,10 +431,10 @@ namespace Konstrukt.Configuration.Builders {
 
             // This pass must run after the section passes, because it also walks dashboards that
             // were merged in from sections and section extensions, not only directly added ones.
-            foreach (var desktopDashboard in _config.Dashboards.Values) {
-                foreach (var collection in desktopDashboard.Collections.Values) {
+            foreach (var dashboard in _config.Dashboards.Values) {
+                foreach (var collection in dashboard.Collections.Values) {
                     _config.Collections.Add(collection.Alias, collection);
-                    _config.CollectionSourceMap.Add(collection.Alias, desktopDashboard);
+                    _config.CollectionSourceMap.Add(collection.Alias, dashboard);
                 }
             }
 

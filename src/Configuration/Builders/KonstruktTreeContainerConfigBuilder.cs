@@ -108,11 +108,11 @@ public abstract class KonstruktTreeContainerConfigBuilder<TBuilder, TConfig> :
 
 	public virtual KonstruktTreeFolderConfigBuilder AddFolder(string name)
 	{
-		var groupConfigBuilder = KonstruktTreeFolderConfigBuilder.Create( this._context, name );
+		var folderConfigBuilder = KonstruktTreeFolderConfigBuilder.Create( this._context, name );
 
-		this.AddFolder( groupConfigBuilder );
+		this.AddFolder( folderConfigBuilder );
 
-		return groupConfigBuilder;
+		return folderConfigBuilder;
 	}
 
 	public virtual TBuilder AddFolder(
@@ -124,11 +124,11 @@ public abstract class KonstruktTreeContainerConfigBuilder<TBuilder, TConfig> :
 
 	public virtual KonstruktTreeFolderConfigBuilder AddFolder(string name, string icon)
 	{
-		var groupConfigBuilder = KonstruktTreeFolderConfigBuilder.Create( this._context, name, icon );
+		var folderConfigBuilder = KonstruktTreeFolderConfigBuilder.Create( this._context, name, icon );
 
-		this.AddFolder( groupConfigBuilder );
+		this.AddFolder( folderConfigBuilder );
 
-		return groupConfigBuilder;
+		return folderConfigBuilder;
 	}
 
 	public virtual TBuilder AddFolder(

@@ -115,11 +115,11 @@ public abstract class KonstruktVirtualSubTreeContainerConfigBuilder<TBuilder, TC
 
 	public virtual KonstruktVirtualSubTreeFolderConfigBuilder AddFolder(string name)
 	{
-		var groupConfigBuilder = KonstruktVirtualSubTreeFolderConfigBuilder.Create( this._context, name );
+		var folderConfigBuilder = KonstruktVirtualSubTreeFolderConfigBuilder.Create( this._context, name );
 
-		this.AddFolder( groupConfigBuilder );
+		this.AddFolder( folderConfigBuilder );
 
-		return groupConfigBuilder;
+		return folderConfigBuilder;
 	}
 
 	public virtual TBuilder AddFolder(
@@ -131,12 +131,12 @@ public abstract class KonstruktVirtualSubTreeContainerConfigBuilder<TBuilder, TC
 
 	public virtual KonstruktVirtualSubTreeFolderConfigBuilder AddFolder(string name, string icon)
 	{
-		var groupConfigBuilder =
+		var folderConfigBuilder =
 			KonstruktVirtualSubTreeFolderConfigBuilder.Create( this._context, name, icon );
 
-		this.AddFolder( groupConfigBuilder );
+		this.AddFolder( folderConfigBuilder );
 
-		return groupConfigBuilder;
+		return folderConfigBuilder;
 	}
 
 	public virtual TBuilder AddFolder(

@@ -1,3 +1,5 @@
+using Umbraco.Cms.Core;
+
 namespace Konstrukt.Models;
 
 public class DataTypeReference
@@ -5,10 +7,10 @@ public class DataTypeReference
     /// <summary>
     /// Fixed ids for built-in data types; each static builds one shared instance.
     /// </summary>
-    public static DataTypeReference Label = new(-92);
-    public static DataTypeReference TextInput = new(-88);
+    public static DataTypeReference Label = new(Constants.DataTypes.LabelString);
+    public static DataTypeReference TextInput = new(Constants.DataTypes.Textbox);
     public static DataTypeReference DatePicker = new(-41);
-    public static DataTypeReference TrueFalse = new(-49);
+    public static DataTypeReference TrueFalse = new(Constants.DataTypes.Boolean);
     public static DataTypeReference Numeric = new(-51);
 
     /// <summary>

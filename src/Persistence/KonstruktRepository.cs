@@ -444,7 +444,7 @@ public abstract class KonstruktRepository<TEntity, TId> : IKonstruktRepository, 
         if (deletedProp.Type == typeof(bool)) return true;
         // TotalSeconds is a double, so it is truncated to whole seconds and converted to the
         // property's own type.
-        if (deletedProp.Type == typeof(int) || deletedProp.Type == typeof(long)) return Convert.ChangeType((long)DateTime.UtcNow.Subtract(new DateTime(1970, 1, 1)).TotalSeconds, deletedProp.Type);
+        if (deletedProp.Type == typeof(int) || deletedProp.Type == typeof(long)) return Convert.ChangeType((long)DateTime.UtcNow.Subtract(DateTime.UnixEpoch).TotalSeconds, deletedProp.Type);
         throw new ApplicationException("Unsupported deleted property type: " + deletedProp.Type);
     }
 

@@ -117,7 +117,7 @@ namespace Konstrukt.Converters
 
             // The expected format is "sectionAlias,collectionAlias". Anything after the second
             // part is ignored.
-            var configParts = fieldConfig.Collection.ToString().Split(new[] { "," }, StringSplitOptions.RemoveEmptyEntries);
+            var configParts = fieldConfig.Collection.Split(new[] { "," }, StringSplitOptions.RemoveEmptyEntries);
             if (configParts.Length < 2)
             {
                 throw new ApplicationException($"Konstrukt DataType {propertyType.DataType.Id} has an invalid 'collection' pre value.");
